@@ -1,0 +1,31 @@
+using UnityEngine;
+
+public class StickHeadControl : MonoBehaviour
+{
+    private int addscore = 2;
+
+    private bool iscenter;
+
+    private int iscontinue;
+
+    private void OnTriggerEnter2D(Collider2D collision)
+    {
+        Debug.Log("棍头" + collision.tag);
+        if (collision.tag == "Center") {
+            iscenter = true;
+            iscontinue++;
+        }
+        if (collision.tag == "Map") {
+            UnitySingleton<DataMgr>.Instance.isfallmap = true;
+            if (iscenter) {
+                addscore = (int)System.Math.Pow(addscore, iscontinue);
+                UnitySingleton<GameMgr>.Instance.AddScore(addscore);
+            } else {
+                iscontinue = 0;
+                UnitySingleton<GameMgr>.Instance.AddScore(1);
+            }
+        } else if (collision.tag != "Player") {
+            UnitySingleton<DataMgr>.Instance.isfallmap = false;
+        }
+    }
+}
