@@ -1,0 +1,146 @@
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// Each test builds the example's scene afresh and plays it through the scripts' own methods, as the example routes them.
+public class GameTests
+{
+    private readonly Example example;
+
+    public GameTests()
+    {
+        PlayerPrefs.path = Path.Combine(Path.GetTempPath(), "stick-bridge-tests.txt");
+        File.Delete(PlayerPrefs.path);
+        Engine.Clear();
+        example = new Example();
+    }
+
+    private void Shows(params string[] canvases) =>
+        Assert.Equal(canvases, example.Screen().Split('\n').Select(l => l.Split(' ')[0]).Where(w => w.StartsWith("canvas_")));
+
+    private void Play()
+    {
+        example.Do("enter");
+        example.Do("start");
+    }
+
+    // Holds the screen for the stick length nearest to the one asked for.
+    private void Hold(float length) => example.Do($"hold {Math.Round((length - 0.5f) / 0.1f)}");
+
+    private void Lose()
+    {
+        Play();
+        Hold(example.Distances()[2] + 0.3f);
+    }
+
+    private static Transform Player => GameObject.FindGameObjectWithTag("Player").transform;
+
+    [Fact]
+    public void LaunchShowsEnterOverHome_EnterLeavesTheHomeScreen()
+    {
+        Shows("canvas_enter", "canvas_home");
+        example.Do("enter");
+        Shows("canvas_home");
+    }
+
+    [Fact]
+    public void PrivacyOpensOverHomeAndCloses()
+    {
+        example.Do("enter");
+        example.Do("privacy");
+        Shows("canvas_privacy", "canvas_home");
+        example.Do("close");
+        Shows("canvas_home");
+    }
+
+    [Fact]
+    public void StartReplacesTheLaunchGameWithANewOne()
+    {
+        var launched = Player.gameObject;
+        Play();
+        Shows("canvas_game");
+        Assert.True(launched == null);
+        Assert.Single(GameObject.FindGameObjectsWithTag("Player"));
+        Assert.Equal(-1.7f, Player.position.x, 3);
+        Assert.Single(GameObject.FindGameObjectsWithTag("Map"));
+        var d = example.Distances();
+        Assert.InRange(d[1], 1f, 3.5f);
+        Assert.InRange(d[2] - d[0], 0.3f, 1f);
+        Assert.Equal("得分：0", example.game.curscore_text_game.text);
+        Assert.Equal("最高分：0", example.game.bestscore_text_game.text);
+    }
+
+    [Fact]
+    public void HoldGrowsTheStick_ReleaseDropsItAQuarterTurnAndThePlayerSetsOff()
+    {
+        Play();
+        example.button.Down();
+        for (int i = 0; i < 3; i++) Engine.Step();
+        var stick = Assert.Single(GameObject.FindGameObjectsWithTag("Stick")).transform;
+        Assert.Equal(0.8f, stick.GetChild(0).position.y - stick.position.y, 3);
+        example.button.Up();
+        for (int i = 0; i < 35; i++) Engine.Step();
+        Assert.Equal(0.8f, stick.GetChild(0).position.x - stick.position.x, 3);
+        Assert.Equal(0f, stick.GetChild(0).position.y, 3);
+        Assert.True(Player.position.x > -1.65f);
+    }
+
+    [Fact]
+    public void APressWhileTheStickFallsIsIgnored()
+    {
+        Play();
+        example.button.Down();
+        Engine.Step();
+        example.button.Up();
+        Engine.Step();
+        example.Do("hold 5");
+        var stick = Assert.Single(GameObject.FindGameObjectsWithTag("Stick"));
+        Assert.Equal(1.2f, stick.transform.localScale.y, 3);
+    }
+
+    [Fact]
+    public void AMissDropsThePlayerAndShowsGameOverWithTheScores()
+    {
+        Lose();
+        Shows("canvas_gameover", "canvas_game");
+        Assert.True(Player.position.y < -1f);
+        var stick = GameObject.FindGameObjectWithTag("Stick").transform;
+        Assert.True(stick.GetChild(0).position.y < -1f);
+        Assert.Equal("得分：0", example.game.curscore_text_over.text);
+        Assert.Equal("最高分：0", example.game.bestscore_text_over.text);
+    }
+
+    [Fact]
+    public void AgainStartsANewGameFromGameOver()
+    {
+        Lose();
+        example.Do("again");
+        Shows("canvas_game");
+        Assert.Empty(GameObject.FindGameObjectsWithTag("Stick"));
+        Assert.Single(GameObject.FindGameObjectsWithTag("Map"));
+        Assert.Equal(0.4f, Player.position.y, 3);
+        Assert.Equal("得分：0", example.game.curscore_text_game.text);
+    }
+
+    [Fact]
+    public void HomeLeavesGameOverForTheHomeScreen()
+    {
+        Lose();
+        example.Do("home");
+        Shows("canvas_home");
+    }
+
+    [Fact]
+    public void QuitLeavesTheProgram()
+    {
+        var quit = false;
+        Action leave = () => quit = true;
+        Application.quitting += leave;
+        example.Do("enter");
+        example.Do("quit");
+        Application.quitting -= leave;
+        Assert.True(quit);
+    }
+}
