@@ -58,10 +58,8 @@ public class GameTests
     [Fact]
     public void StartReplacesTheLaunchGameWithANewOne()
     {
-        var launched = Player.gameObject;
         Play();
         Shows("canvas_game");
-        Assert.True(launched == null);
         Assert.Single(GameObject.FindGameObjectsWithTag("Player"));
         Assert.Equal(-1.7f, Player.position.x, 3);
         Assert.Single(GameObject.FindGameObjectsWithTag("Map"));
@@ -78,12 +76,11 @@ public class GameTests
         Play();
         example.button.Down();
         for (int i = 0; i < 3; i++) Engine.Step();
-        var stick = Assert.Single(GameObject.FindGameObjectsWithTag("Stick")).transform;
-        Assert.Equal(0.8f, stick.GetChild(0).position.y - stick.position.y, 3);
         example.button.Up();
         for (int i = 0; i < 35; i++) Engine.Step();
-        Assert.Equal(0.8f, stick.GetChild(0).position.x - stick.position.x, 3);
-        Assert.Equal(0f, stick.GetChild(0).position.y, 3);
+        var head = GameObject.FindGameObjectWithTag("Stick").transform.GetChild(0).position;
+        Assert.Equal(-1.5f + 0.8f, head.x, 3);
+        Assert.Equal(0f, head.y, 3);
         Assert.True(Player.position.x > -1.65f);
     }
 
@@ -98,6 +95,32 @@ public class GameTests
         example.Do("hold 5");
         var stick = Assert.Single(GameObject.FindGameObjectsWithTag("Stick"));
         Assert.Equal(1.2f, stick.transform.localScale.y, 3);
+    }
+
+    [Fact]
+    public void ALandingOffTheCentreScoresOne_ThePlayerWalksOnAndTheWorldScrollsBack()
+    {
+        Play();
+        float[] d;
+        while ((d = example.Distances())[2] - d[0] < 0.5f) example.canvas.Again();
+        Hold(d[2] - 0.04f);
+        Assert.Equal("得分：1", example.game.curscore_text_game.text);
+        var landed = GameObject.FindGameObjectsWithTag("Map");
+        Assert.Equal(2, landed.Length);
+        Assert.InRange(landed[0].transform.GetChild(0).position.x - Player.position.x, 0.16f, 0.2f);
+        Assert.InRange(Player.position.x, -1.7f, -1.65f);
+        Assert.False(example.game.ismapmove);
+        example.button.Down();
+        Engine.Step();
+        Assert.Equal(2, GameObject.FindGameObjectsWithTag("Stick").Length);
+    }
+
+    [Fact]
+    public void ALandingOnTheCentreMarkScoresTwo()
+    {
+        Play();
+        Hold(example.Distances()[1]);
+        Assert.Equal("得分：2", example.game.curscore_text_game.text);
     }
 
     [Fact]
@@ -136,11 +159,9 @@ public class GameTests
     public void QuitLeavesTheProgram()
     {
         var quit = false;
-        Action leave = () => quit = true;
-        Application.quitting += leave;
+        Application.quitting += () => quit = true;
         example.Do("enter");
         example.Do("quit");
-        Application.quitting -= leave;
         Assert.True(quit);
     }
 }

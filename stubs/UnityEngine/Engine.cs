@@ -1,4 +1,5 @@
-// A stand-in for the Unity engine's own part: it sends Awake, Start and FixedUpdate to the scripts.
+// A stand-in for the Unity engine's own part: it sends Awake, Start, FixedUpdate and the 2D trigger messages to the scripts.
+using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 
@@ -21,6 +22,25 @@ namespace UnityEngine
                 Send(b, "Start");
             }
             foreach (var b in scripts.Where(Runs)) Send(b, "FixedUpdate");
+            // The 2D trigger messages; the collider made later is reported first.
+            var colliders = GameObject.scene.Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<Collider2D>().Reverse().ToList();
+            var now = new List<(Collider2D, Collider2D)>();
+            for (int i = 0; i < colliders.Count; i++) {
+                for (int j = i + 1; j < colliders.Count; j++) {
+                    if (colliders[i].Overlaps(colliders[j])) now.Add((colliders[i], colliders[j]));
+                }
+            }
+            foreach (var p in now.Except(touching)) Touch(p, "OnTriggerEnter2D");
+            foreach (var p in touching.Except(now).Where(p => p.Item1.alive && p.Item2.alive)) Touch(p, "OnTriggerExit2D");
+            touching = now;
+        }
+
+        private static List<(Collider2D, Collider2D)> touching = new();
+
+        private static void Touch((Collider2D a, Collider2D b) p, string message)
+        {
+            foreach (var c in p.a.gameObject.components) Send(c, message, p.b);
+            foreach (var c in p.b.gameObject.components) Send(c, message, p.a);
         }
 
         // Drops the whole scene, so that a test can build a fresh one.

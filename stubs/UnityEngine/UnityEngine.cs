@@ -95,7 +95,7 @@ namespace UnityEngine
 
         public Transform transform => gameObject.transform;
 
-        public override string name { get => gameObject.name; set => gameObject.name = value; }
+        public override string name => gameObject.name;
 
         public string tag => gameObject.tag;
 
@@ -155,7 +155,7 @@ namespace UnityEngine
 
         private Vector3 ToLocal(Vector3 w)
         {
-            var q = Turn((up?.ToLocal(w) ?? w) - localPosition, -angle);
+            var q = Turn((up?.ToLocal(w) ?? w) + localPosition * -1f, -angle);
             return new Vector3(q.x / localScale.x, q.y / localScale.y, q.z / localScale.z);
         }
 
@@ -185,8 +185,6 @@ namespace UnityEngine
         }
 
         public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
-
-        public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
 
         public static Vector3 operator *(Vector3 a, float d) => new Vector3(a.x * d, a.y * d, a.z * d);
     }
