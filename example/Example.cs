@@ -1,6 +1,4 @@
-// The start: does the scene's and Unity's part. It builds the objects with the real scripts, wires their
-// fields, routes each command to the method that the scene's button calls, steps the engine (the stand-in
-// in stubs/UnityEngine) and prints what is on screen.
+// The start: does the scene's and Unity's part (see README.md).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -34,7 +32,7 @@ public class Example
         }
     }
 
-    // The scene, in its plainest form: a platform's pivot is at its top centre, and y 0 is the platforms' top.
+    // A platform's pivot is at its top centre; y 0 is the platforms' top.
     public Example()
     {
         canvas = (CanvasMgr)new GameObject("CanvasMgr").AddComponent(typeof(CanvasMgr));
@@ -105,7 +103,7 @@ public class Example
             ["close"] = (canvas.canvas_privacy, canvas.ClosePrivacy),
             ["start"] = (canvas.canvas_home, canvas.GameStart),
             ["hold"] = (canvas.canvas_game, () => Hold(int.Parse(words[1]))),
-            ["suspend"] = (canvas.canvas_game, canvas.Suspend),
+            ["suspend"] = (OnScreen(canvas.canvas_suspend) ? canvas.canvas_suspend : canvas.canvas_game, canvas.Suspend),
             ["again"] = (canvas.canvas_gameover, canvas.Again),
             ["home"] = (canvas.canvas_gameover, canvas.BackHome),
             ["quit"] = (canvas.canvas_home, canvas.Quit),
@@ -124,7 +122,7 @@ public class Example
         button.Up();
     }
 
-    // From the next stick's foot, at the end of the player's platform: the next platform's near edge, centre mark and far edge.
+    // From the next stick's foot: the next platform's near edge, centre mark and far edge.
     public float[] Distances()
     {
         var platforms = new[] { start }.Concat(GameObject.FindGameObjectsWithTag("Map")).Select(p => p.transform).ToList();

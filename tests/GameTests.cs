@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Each test builds the example's scene afresh and plays it through the scripts' own methods, as the example routes them.
+// Each test plays a fresh scene of the example's.
 public class GameTests
 {
     private readonly Example example;
@@ -153,6 +153,24 @@ public class GameTests
         Lose();
         example.Do("home");
         Shows("canvas_home");
+    }
+
+    [Fact]
+    public void SuspendStandsTheGameStillUntilPressedAgain()
+    {
+        Play();
+        example.button.Down();
+        Engine.Step();
+        example.button.Up();
+        Engine.Step();
+        var head = GameObject.FindGameObjectWithTag("Stick").transform.GetChild(0);
+        var at = head.position;
+        example.Do("suspend");
+        Shows("canvas_suspend", "canvas_game");
+        Assert.Equal(at, head.position);
+        example.Do("suspend");
+        Assert.False(example.canvas.canvas_suspend.activeSelf);
+        Assert.True(Player.position.x > -1.6f);
     }
 
     [Fact]

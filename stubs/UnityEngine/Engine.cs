@@ -13,7 +13,6 @@ namespace UnityEngine
 
         private static bool Runs(MonoBehaviour b) => b.alive && b.gameObject.activeInHierarchy;
 
-        // One fixed step of the scene.
         public static void Step()
         {
             var scripts = GameObject.scene.SelectMany(g => g.components).OfType<MonoBehaviour>().Where(Runs).ToList();
@@ -21,6 +20,7 @@ namespace UnityEngine
                 b.started = true;
                 Send(b, "Start");
             }
+            if (Time.timeScale == 0f) return;
             foreach (var b in scripts.Where(Runs)) Send(b, "FixedUpdate");
             // The 2D trigger messages; the collider made later is reported first.
             var colliders = GameObject.scene.Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<Collider2D>().Reverse().ToList();
@@ -43,7 +43,7 @@ namespace UnityEngine
             foreach (var c in p.b.gameObject.components) Send(c, message, p.a);
         }
 
-        // Drops the whole scene, so that a test can build a fresh one.
+        // Lets a test build a fresh scene.
         public static void Clear()
         {
             foreach (var g in GameObject.scene.ToList()) Object.Destroy(g);

@@ -61,6 +61,8 @@ public class CanvasMgr : UnitySingleton<CanvasMgr>
 
     public void Suspend()
     {
+        canvas_suspend.SetActive(value: !canvas_suspend.activeSelf);
+        Time.timeScale = canvas_suspend.activeSelf ? 0f : 1f;
     }
 
     public void GameOver()
