@@ -174,6 +174,20 @@ public class GameTests
     }
 
     [Fact]
+    public void ABeatenBestScoreIsSavedAndReadBackAtTheNextLaunch()
+    {
+        Play();
+        Hold(example.Distances()[1]);
+        Hold(example.Distances()[2] + 0.3f);
+        Assert.Equal(2, PlayerPrefs.GetInt("bestscore"));
+        Engine.Clear();
+        var next = new Example();
+        next.Do("enter");
+        next.Do("start");
+        Assert.Equal("最高分：2", next.game.bestscore_text_game.text);
+    }
+
+    [Fact]
     public void QuitLeavesTheProgram()
     {
         var quit = false;

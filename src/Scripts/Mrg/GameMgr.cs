@@ -147,6 +147,7 @@ public class GameMgr : UnitySingleton<GameMgr>
         curscore_text_over.text = string.Format("得分：{0}", UnitySingleton<DataMgr>.Instance.curscore);
         if (UnitySingleton<DataMgr>.Instance.curscore > UnitySingleton<DataMgr>.Instance.bestscore) {
             UnitySingleton<DataMgr>.Instance.bestscore = UnitySingleton<DataMgr>.Instance.curscore;
+            PlayerPrefs.SetInt("bestscore", UnitySingleton<DataMgr>.Instance.bestscore);
         }
         Debug.Log("bestaa" + UnitySingleton<DataMgr>.Instance.bestscore);
         bestscore_text_over.text = string.Format("最高分：{0}", UnitySingleton<DataMgr>.Instance.bestscore);
