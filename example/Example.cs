@@ -115,7 +115,7 @@ public class Example
         return Screen();
     }
 
-    private void Hold(int steps)
+    public void Hold(int steps)
     {
         button.Down();
         for (int i = 0; i < steps; i++) Engine.Step();

@@ -27,12 +27,12 @@ public class GameTests
     }
 
     // Holds the screen for the stick length nearest to the one asked for.
-    private void Hold(float length) => example.Do($"hold {Math.Round((length - 0.5f) / 0.1f)}");
+    private void Aim(float length) => example.Do($"hold {Math.Round((length - 0.5f) / 0.1f)}");
 
     private void Lose()
     {
         Play();
-        Hold(example.Distances()[2] + 0.3f);
+        Aim(example.Distances()[2] + 0.3f);
     }
 
     private static Transform Player => GameObject.FindGameObjectWithTag("Player").transform;
@@ -74,9 +74,7 @@ public class GameTests
     public void HoldGrowsTheStick_ReleaseDropsItAQuarterTurnAndThePlayerSetsOff()
     {
         Play();
-        example.button.Down();
-        for (int i = 0; i < 3; i++) Engine.Step();
-        example.button.Up();
+        example.Hold(3);
         for (int i = 0; i < 35; i++) Engine.Step();
         var head = GameObject.FindGameObjectWithTag("Stick").transform.GetChild(0).position;
         Assert.Equal(-1.5f + 0.8f, head.x, 3);
@@ -88,9 +86,7 @@ public class GameTests
     public void APressWhileTheStickFallsIsIgnored()
     {
         Play();
-        example.button.Down();
-        Engine.Step();
-        example.button.Up();
+        example.Hold(1);
         Engine.Step();
         example.Do("hold 5");
         var stick = Assert.Single(GameObject.FindGameObjectsWithTag("Stick"));
@@ -103,7 +99,7 @@ public class GameTests
         Play();
         float[] d;
         while ((d = example.Distances())[2] - d[0] < 0.5f) example.canvas.Again();
-        Hold(d[2] - 0.04f);
+        Aim(d[2] - 0.04f);
         Assert.Equal("得分：1", example.game.curscore_text_game.text);
         var landed = GameObject.FindGameObjectsWithTag("Map");
         Assert.Equal(2, landed.Length);
@@ -119,7 +115,7 @@ public class GameTests
     public void ALandingOnTheCentreMarkScoresTwo()
     {
         Play();
-        Hold(example.Distances()[1]);
+        Aim(example.Distances()[1]);
         Assert.Equal("得分：2", example.game.curscore_text_game.text);
     }
 
@@ -159,9 +155,7 @@ public class GameTests
     public void SuspendStandsTheGameStillUntilPressedAgain()
     {
         Play();
-        example.button.Down();
-        Engine.Step();
-        example.button.Up();
+        example.Hold(1);
         Engine.Step();
         var head = GameObject.FindGameObjectWithTag("Stick").transform.GetChild(0);
         var at = head.position;
@@ -177,8 +171,8 @@ public class GameTests
     public void ABeatenBestScoreIsSavedAndReadBackAtTheNextLaunch()
     {
         Play();
-        Hold(example.Distances()[1]);
-        Hold(example.Distances()[2] + 0.3f);
+        Aim(example.Distances()[1]);
+        Aim(example.Distances()[2] + 0.3f);
         Assert.Equal(2, PlayerPrefs.GetInt("bestscore"));
         Engine.Clear();
         var next = new Example();

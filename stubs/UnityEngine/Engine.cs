@@ -15,7 +15,7 @@ namespace UnityEngine
 
         public static void Step()
         {
-            var scripts = GameObject.scene.SelectMany(g => g.components).OfType<MonoBehaviour>().Where(Runs).ToList();
+            var scripts = GameObject.active.OfType<MonoBehaviour>().ToList();
             foreach (var b in scripts.Where(b => !b.started && Runs(b))) {
                 b.started = true;
                 Send(b, "Start");
@@ -23,7 +23,7 @@ namespace UnityEngine
             if (Time.timeScale == 0f) return;
             foreach (var b in scripts.Where(Runs)) Send(b, "FixedUpdate");
             // The 2D trigger messages; the collider made later is reported first.
-            var colliders = GameObject.scene.Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<Collider2D>().Reverse().ToList();
+            var colliders = GameObject.active.OfType<Collider2D>().Reverse().ToList();
             var now = new List<(Collider2D, Collider2D)>();
             for (int i = 0; i < colliders.Count; i++) {
                 for (int j = i + 1; j < colliders.Count; j++) {

@@ -44,8 +44,7 @@ namespace UnityEngine
         {
         }
 
-        public static Object FindObjectOfType(Type type) =>
-            GameObject.scene.Where(g => g.activeInHierarchy).SelectMany(g => g.components).FirstOrDefault(type.IsInstanceOfType);
+        public static Object FindObjectOfType(Type type) => GameObject.active.FirstOrDefault(type.IsInstanceOfType);
     }
 
     public class GameObject : Object
@@ -53,6 +52,8 @@ namespace UnityEngine
         internal static readonly List<GameObject> scene = new();
 
         internal readonly List<Component> components = new();
+
+        internal static IEnumerable<Component> active => scene.Where(g => g.activeInHierarchy).SelectMany(g => g.components);
 
         public string tag = "Untagged";
 
@@ -145,6 +146,7 @@ namespace UnityEngine
 
         public void Rotate(Vector3 eulers) => angle += eulers.z;
 
+        // The scripts translate only objects that are not rotated.
         public void Translate(Vector3 translation) => position += translation;
 
         private Vector3 ToWorld(Vector3 p)
