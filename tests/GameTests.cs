@@ -20,6 +20,8 @@ public class GameTests
     private void Shows(params string[] canvases) =>
         Assert.Equal(canvases, example.Screen().Split('\n').Select(l => l.Split(' ')[0]).Where(w => w.StartsWith("canvas_")));
 
+    private void Scored(int score) => Assert.Equal($"得分：{score}", example.game.curscore_text_game.text);
+
     private void Play()
     {
         example.Do("enter");
@@ -66,7 +68,7 @@ public class GameTests
         var d = example.Distances();
         Assert.InRange(d[1], 1f, 3.5f);
         Assert.InRange(d[2] - d[0], 0.3f, 1f);
-        Assert.Equal("得分：0", example.game.curscore_text_game.text);
+        Scored(0);
         Assert.Equal("最高分：0", example.game.bestscore_text_game.text);
     }
 
@@ -100,7 +102,7 @@ public class GameTests
         float[] d;
         while ((d = example.Distances())[2] - d[0] < 0.5f) example.canvas.Again();
         Aim(d[2] - 0.04f);
-        Assert.Equal("得分：1", example.game.curscore_text_game.text);
+        Scored(1);
         var landed = GameObject.FindGameObjectsWithTag("Map");
         Assert.Equal(2, landed.Length);
         Assert.InRange(landed[0].transform.GetChild(0).position.x - Player.position.x, 0.16f, 0.2f);
@@ -112,11 +114,17 @@ public class GameTests
     }
 
     [Fact]
-    public void ALandingOnTheCentreMarkScoresTwo()
+    public void ALandingOnTheCentreMarkScoresTwo_DoubledForEachInARowOfTheGame()
     {
         Play();
         Aim(example.Distances()[1]);
-        Assert.Equal("得分：2", example.game.curscore_text_game.text);
+        Scored(2);
+        Aim(example.Distances()[1]);
+        Scored(6);
+        Aim(example.Distances()[2] + 0.3f);
+        example.Do("again");
+        Aim(example.Distances()[1]);
+        Scored(2);
     }
 
     [Fact]
@@ -140,7 +148,7 @@ public class GameTests
         Assert.Empty(GameObject.FindGameObjectsWithTag("Stick"));
         Assert.Single(GameObject.FindGameObjectsWithTag("Map"));
         Assert.Equal(0.4f, Player.position.y, 3);
-        Assert.Equal("得分：0", example.game.curscore_text_game.text);
+        Scored(0);
     }
 
     [Fact]

@@ -6,22 +6,20 @@ public class StickHeadControl : MonoBehaviour
 
     private bool iscenter;
 
-    private int iscontinue;
-
     private void OnTriggerEnter2D(Collider2D collision)
     {
         Debug.Log("棍头" + collision.tag);
         if (collision.tag == "Center") {
             iscenter = true;
-            iscontinue++;
+            UnitySingleton<DataMgr>.Instance.iscontinue++;
         }
         if (collision.tag == "Map") {
             UnitySingleton<DataMgr>.Instance.isfallmap = true;
             if (iscenter) {
-                addscore = (int)System.Math.Pow(addscore, iscontinue);
+                addscore = (int)System.Math.Pow(addscore, UnitySingleton<DataMgr>.Instance.iscontinue);
                 UnitySingleton<GameMgr>.Instance.AddScore(addscore);
             } else {
-                iscontinue = 0;
+                UnitySingleton<DataMgr>.Instance.iscontinue = 0;
                 UnitySingleton<GameMgr>.Instance.AddScore(1);
             }
         } else if (collision.tag != "Player") {

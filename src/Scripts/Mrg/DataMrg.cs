@@ -10,6 +10,8 @@ public class DataMgr : UnitySingleton<DataMgr>
 
     public bool cancrete;
 
+    public int iscontinue;
+
     private void Awake()
     {
         base.Awake();

@@ -78,6 +78,7 @@ public class GameMgr : UnitySingleton<GameMgr>
         player = Object.Instantiate(playerprefab, playerpos.transform);
         CreateMap();
         UnitySingleton<DataMgr>.Instance.curscore = 0;
+        UnitySingleton<DataMgr>.Instance.iscontinue = 0;
         AddScore(0);
         UnitySingleton<DataMgr>.Instance.isfallmap = false;
         UnitySingleton<DataMgr>.Instance.cancrete = true;
