@@ -64,13 +64,11 @@ public class GameMgr : UnitySingleton<GameMgr>
     public void GameStart()
     {
         Object.Destroy(GameObject.FindGameObjectWithTag("Player"));
-        GameObject[] array = GameObject.FindGameObjectsWithTag("Stick");
-        foreach (GameObject obj in array) {
+        foreach (GameObject obj in GameObject.FindGameObjectsWithTag("Stick")) {
             Object.Destroy(obj);
         }
-        GameObject[] array2 = GameObject.FindGameObjectsWithTag("Map");
-        foreach (GameObject obj2 in array2) {
-            Object.Destroy(obj2);
+        foreach (GameObject obj in GameObject.FindGameObjectsWithTag("Map")) {
+            Object.Destroy(obj);
         }
         map.GetComponent<RectTransform>().localPosition = mapv;
         mapposition = -3f;

@@ -21,8 +21,8 @@ public class PlayerControl : MonoBehaviour
     private void FixedUpdate()
     {
         if (ismove) {
-            base.transform.Translate(new Vector3(1f, 0f, 0f) * Time.fixedDeltaTime * movespeed);
-            if ((double)base.transform.position.x >= (double)target.transform.position.x - 0.2) {
+            transform.Translate(new Vector3(1f, 0f, 0f) * Time.fixedDeltaTime * movespeed);
+            if (transform.position.x >= target.transform.position.x - 0.2) {
                 ismove = false;
                 playanim.SetBool("run", false);
                 if (UnitySingleton<DataMgr>.Instance.isfallmap) {
@@ -36,7 +36,7 @@ public class PlayerControl : MonoBehaviour
             }
         }
         if (isfall) {
-            base.transform.Translate(new Vector3(0f, -1f, 0f) * Time.fixedDeltaTime * movespeed);
+            transform.Translate(new Vector3(0f, -1f, 0f) * Time.fixedDeltaTime * movespeed);
         }
     }
 

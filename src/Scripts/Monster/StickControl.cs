@@ -21,7 +21,7 @@ public class StickControl : MonoBehaviour
         if (isfall) {
             falltime -= Time.fixedDeltaTime;
             if (falltime > 0f) {
-                base.transform.Rotate(new Vector3(0f, 0f, -fallspeed * Time.deltaTime));
+                transform.Rotate(new Vector3(0f, 0f, -fallspeed * Time.deltaTime));
             } else {
                 isfall = false;
                 falltime = 0.6f;
@@ -31,7 +31,7 @@ public class StickControl : MonoBehaviour
         if (isover) {
             falltime -= Time.fixedDeltaTime;
             if (falltime > 0f) {
-                base.transform.Rotate(new Vector3(0f, 0f, -fallspeed * Time.deltaTime));
+                transform.Rotate(new Vector3(0f, 0f, -fallspeed * Time.deltaTime));
             } else {
                 isover = false;
                 falltime = 0.6f;

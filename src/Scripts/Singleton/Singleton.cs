@@ -1,5 +1,3 @@
-using System;
-
 public abstract class Singleton<T> where T : new()
 {
     private static T _instance;
@@ -11,7 +9,7 @@ public abstract class Singleton<T> where T : new()
             if (_instance == null) {
                 lock (mutex) {
                     if (_instance == null) {
-                        _instance = Activator.CreateInstance<T>();
+                        _instance = new T();
                     }
                 }
             }

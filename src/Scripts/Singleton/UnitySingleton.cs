@@ -10,7 +10,7 @@ public class UnitySingleton<T> : MonoBehaviour where T : Component
                 _instance = Object.FindObjectOfType(typeof(T)) as T;
                 if (_instance == null) {
                     GameObject gameObject = new GameObject();
-                    _instance = (T)(object)gameObject.AddComponent(typeof(T));
+                    _instance = (T)gameObject.AddComponent(typeof(T));
                     Object.DontDestroyOnLoad(gameObject);
                     gameObject.name = typeof(T).Name;
                 }
@@ -21,11 +21,11 @@ public class UnitySingleton<T> : MonoBehaviour where T : Component
 
     public virtual void Awake()
     {
-        Object.DontDestroyOnLoad(base.gameObject);
+        Object.DontDestroyOnLoad(gameObject);
         if (_instance == null) {
             _instance = this as T;
         } else {
-            Object.Destroy(base.gameObject);
+            Object.Destroy(gameObject);
         }
     }
 }

@@ -10,7 +10,7 @@ public class ButtonEvent : MonoBehaviour
 
     private void Start()
     {
-        if (base.name == "Button_Right") {
+        if (name == "Button_Right") {
             isright = true;
         } else {
             isright = false;
