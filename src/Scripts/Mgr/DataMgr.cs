@@ -8,7 +8,7 @@ public class DataMgr : UnitySingleton<DataMgr>
 
     public bool isfallmap;
 
-    public bool cancrete;
+    public bool cancreate;
 
     public int iscontinue;
 

@@ -29,7 +29,7 @@ public class GameMgr : UnitySingleton<GameMgr>
 
     public Text bestscore_text_over;
 
-    private int mapnub;
+    private int mapindex;
 
     private bool initstick;
 
@@ -72,14 +72,14 @@ public class GameMgr : UnitySingleton<GameMgr>
         }
         map.GetComponent<RectTransform>().localPosition = mapv;
         mapposition = -3f;
-        mapnub = 0;
+        mapindex = 0;
         player = Object.Instantiate(playerprefab, playerpos.transform);
         CreateMap();
         UnitySingleton<DataMgr>.Instance.curscore = 0;
         UnitySingleton<DataMgr>.Instance.iscontinue = 0;
         AddScore(0);
         UnitySingleton<DataMgr>.Instance.isfallmap = false;
-        UnitySingleton<DataMgr>.Instance.cancrete = true;
+        UnitySingleton<DataMgr>.Instance.cancreate = true;
     }
 
     public void InitStick()
@@ -87,7 +87,7 @@ public class GameMgr : UnitySingleton<GameMgr>
         if (!initstick) {
             initstick = true;
             stickscale = 1f;
-            stick = Object.Instantiate(stickprefab, mappos.transform.GetChild(mapnub).GetChild(0).transform);
+            stick = Object.Instantiate(stickprefab, mappos.transform.GetChild(mapindex).GetChild(0).transform);
             stick.transform.parent = stickpos.transform;
         }
         stickscale += 0.2f;
@@ -98,7 +98,7 @@ public class GameMgr : UnitySingleton<GameMgr>
     public void FallStick(int a)
     {
         initstick = false;
-        UnitySingleton<DataMgr>.Instance.cancrete = false;
+        UnitySingleton<DataMgr>.Instance.cancreate = false;
         if (a == 1) {
             stick.GetComponent<StickControl>().isfall = true;
             return;
@@ -111,9 +111,9 @@ public class GameMgr : UnitySingleton<GameMgr>
 
     public void PlayerMove()
     {
-        mapnub++;
+        mapindex++;
         if (UnitySingleton<DataMgr>.Instance.isfallmap) {
-            player.GetComponent<PlayerControl>().PlayerMove(mappos.transform.GetChild(mapnub).GetChild(0).transform);
+            player.GetComponent<PlayerControl>().PlayerMove(mappos.transform.GetChild(mapindex).GetChild(0).transform);
         } else {
             player.GetComponent<PlayerControl>().PlayerMove(stick.transform.GetChild(0));
         }

@@ -32,7 +32,7 @@ public class PlayerControl : MonoBehaviour
                 } else {
                     UnitySingleton<GameMgr>.Instance.FallStick(0);
                 }
-                UnitySingleton<DataMgr>.Instance.cancrete = true;
+                UnitySingleton<DataMgr>.Instance.cancreate = true;
             }
         }
         if (isfall) {

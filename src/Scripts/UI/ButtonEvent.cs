@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class ButtonEvent : MonoBehaviour
 {
-    private bool isdowm;
+    private bool isdown;
 
     private bool isup;
 
@@ -19,15 +19,15 @@ public class ButtonEvent : MonoBehaviour
 
     private void FixedUpdate()
     {
-        if (isdowm && !isup) {
-            if (UnitySingleton<DataMgr>.Instance.cancrete) {
+        if (isdown && !isup) {
+            if (UnitySingleton<DataMgr>.Instance.cancreate) {
                 UnitySingleton<GameMgr>.Instance.InitStick();
             }
-        } else if (isdowm && isup) {
-            if (UnitySingleton<DataMgr>.Instance.cancrete) {
+        } else if (isdown && isup) {
+            if (UnitySingleton<DataMgr>.Instance.cancreate) {
                 UnitySingleton<GameMgr>.Instance.FallStick(1);
             }
-            isdowm = false;
+            isdown = false;
             isup = false;
         }
     }
@@ -40,7 +40,7 @@ public class ButtonEvent : MonoBehaviour
 
     public void Down()
     {
-        isdowm = true;
+        isdown = true;
         Debug.Log("down");
     }
 }
