@@ -10,7 +10,7 @@ public class DataMgr : UnitySingleton<DataMgr>
 
     public bool cancreate;
 
-    public int iscontinue;
+    public int centerstreak;
 
     private void Awake()
     {

@@ -76,7 +76,7 @@ public class GameMgr : UnitySingleton<GameMgr>
         player = Object.Instantiate(playerprefab, playerpos.transform);
         CreateMap();
         UnitySingleton<DataMgr>.Instance.curscore = 0;
-        UnitySingleton<DataMgr>.Instance.iscontinue = 0;
+        UnitySingleton<DataMgr>.Instance.centerstreak = 0;
         AddScore(0);
         UnitySingleton<DataMgr>.Instance.isfallmap = false;
         UnitySingleton<DataMgr>.Instance.cancreate = true;
@@ -121,12 +121,12 @@ public class GameMgr : UnitySingleton<GameMgr>
 
     public void CreateMap()
     {
-        GameObject gameObject = Object.Instantiate(mapprefab, mappos.transform);
+        GameObject newmap = Object.Instantiate(mapprefab, mappos.transform);
         mapposition += Random.Range(1.5f, 4f);
-        gameObject.transform.position += new Vector3(mapposition, 0f, 0f);
-        float num = Random.Range(0.3f, 1f);
-        gameObject.GetComponent<RectTransform>().localScale = new Vector3(num, 1f, 1f);
-        gameObject.transform.GetChild(1).GetComponent<RectTransform>().localScale = new Vector3(1f / num, 1f, 1f);
+        newmap.transform.position += new Vector3(mapposition, 0f, 0f);
+        float mapscale = Random.Range(0.3f, 1f);
+        newmap.GetComponent<RectTransform>().localScale = new Vector3(mapscale, 1f, 1f);
+        newmap.transform.GetChild(1).GetComponent<RectTransform>().localScale = new Vector3(1f / mapscale, 1f, 1f);
     }
 
     public void AddScore(int addscore)

@@ -11,15 +11,15 @@ public class StickHeadControl : MonoBehaviour
         Debug.Log("棍头" + collision.tag);
         if (collision.tag == "Center") {
             iscenter = true;
-            UnitySingleton<DataMgr>.Instance.iscontinue++;
+            UnitySingleton<DataMgr>.Instance.centerstreak++;
         }
         if (collision.tag == "Map") {
             UnitySingleton<DataMgr>.Instance.isfallmap = true;
             if (iscenter) {
-                addscore = (int)System.Math.Pow(addscore, UnitySingleton<DataMgr>.Instance.iscontinue);
+                addscore = (int)System.Math.Pow(addscore, UnitySingleton<DataMgr>.Instance.centerstreak);
                 UnitySingleton<GameMgr>.Instance.AddScore(addscore);
             } else {
-                UnitySingleton<DataMgr>.Instance.iscontinue = 0;
+                UnitySingleton<DataMgr>.Instance.centerstreak = 0;
                 UnitySingleton<GameMgr>.Instance.AddScore(1);
             }
         } else if (collision.tag != "Player") {
