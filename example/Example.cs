@@ -1,4 +1,4 @@
-// The start: does the scene's and Unity's part (see README.md).
+// Plays the game from console commands: builds the scene, wires it and steps the engine, as Unity would (see README.md).
 using System;
 using System.Collections.Generic;
 using System.Linq;
