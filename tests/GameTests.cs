@@ -172,7 +172,7 @@ public class GameTests
         Assert.Equal(at, head.position);
         example.Do("suspend");
         Assert.False(example.canvas.canvas_suspend.activeSelf);
-        Assert.True(Player.position.x > -1.6f);
+        Assert.NotEqual(at, head.position);
     }
 
     [Fact]
