@@ -31,10 +31,12 @@ public class GameTests
     // Holds the screen for the stick length nearest to the one asked for.
     private void Aim(float length) => example.Do($"hold {Math.Round((length - 0.5f) / 0.1f)}");
 
+    private void Miss() => Aim(example.Distances()[2] + 0.3f);
+
     private void Lose()
     {
         Play();
-        Aim(example.Distances()[2] + 0.3f);
+        Miss();
     }
 
     private static Transform Player => GameObject.FindGameObjectWithTag("Player").transform;
@@ -121,7 +123,7 @@ public class GameTests
         Scored(2);
         Aim(example.Distances()[1]);
         Scored(6);
-        Aim(example.Distances()[2] + 0.3f);
+        Miss();
         example.Do("again");
         Aim(example.Distances()[1]);
         Scored(2);
@@ -180,7 +182,7 @@ public class GameTests
     {
         Play();
         Aim(example.Distances()[1]);
-        Aim(example.Distances()[2] + 0.3f);
+        Miss();
         Assert.Equal(2, PlayerPrefs.GetInt("bestscore"));
         Engine.Clear();
         var next = new Example();
